@@ -14,7 +14,7 @@ namespace palinka
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new Form_CubicShifts());
+            Application.Run(new Form1());
         }
     }
 }
