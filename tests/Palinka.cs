@@ -1,11 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using palinka;
 using Xunit;
 
 // Every test drives forms on its own thread, and all of them share the folder beside the exe.
@@ -29,7 +28,7 @@ namespace palinka.Tests
         /// </summary>
         public static void CloseAll()
         {
-            foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
+            foreach (Form f in Application.OpenForms.OfType<Form>().ToList())
             {
                 f.Close();
             }
@@ -88,7 +87,7 @@ namespace palinka.Tests
             guard.Interval = 200;
             guard.Tick += delegate
             {
-                foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
+                foreach (Form f in Application.OpenForms.OfType<Form>().ToList())
                 {
                     if (!(f is Form1))
                     {
@@ -101,11 +100,6 @@ namespace palinka.Tests
             Get<Button>(form, "button1").PerformClick();
             guard.Stop();
             return boxes;
-        }
-
-        static IEnumerable<Form> Cast(this FormCollection forms)
-        {
-            foreach (Form f in forms) yield return f;
         }
 
         /// <summary>

@@ -87,11 +87,9 @@ namespace palinka.Tests
             PointAtThePicture(form);
 
             Xdotool("click 3");
-            Application.DoEvents();
             bool afterOne = panel.Visible;
             // A left click between keeps the two right clicks from making a double click.
             Xdotool("click 1 click 3");
-            Application.DoEvents();
 
             Assert.False(afterOne);
             Assert.True(panel.Visible);
