@@ -17,7 +17,7 @@ namespace palinka.Tests
     /// </summary>
     static class Palinka
     {
-        // Form1 keeps palinka.xml beside the exe that runs it, here the test host.
+        // Form1 keeps palinka.xml beside the exe that runs it, here palinka.Tests.exe.
         public static readonly string Dir = Path.GetDirectoryName(Application.ExecutablePath);
         public static readonly string Config = Path.Combine(Dir, "palinka.xml");
 
