@@ -829,6 +829,8 @@ namespace palinka
                     doingdrawing = true;
                     device.Lights[0].Enabled = chkLight0.Checked;
                     device.Lights[1].Enabled = chkLight1.Checked;
+                    device.Lights[2].Enabled = chkLight2.Checked;
+                    device.Lights[3].Enabled = chkLight3.Checked;
                     if (chkUseZ.Checked != device.RenderState.ZBufferEnable)
                     {
                         device.RenderState.ZBufferEnable = chkUseZ.Checked;
@@ -1039,6 +1041,7 @@ namespace palinka
         /// </summary>
         private void VertexDeclaration()
         {
+            if (vb != null) { vb.Dispose(); ib.Dispose(); }
             vb = new VertexBuffer(typeof(CustomVertex.PositionNormalColored), numCubes * 8, device, Usage.Dynamic | Usage.WriteOnly, CustomVertex.PositionNormalColored.Format, Pool.Default);
             ib = new IndexBuffer(typeof(int), numCubes * 6 * 6, device, Usage.WriteOnly, Pool.Default);
             vertices = new CustomVertex.PositionNormalColored[numCubes * 8];
@@ -1103,6 +1106,7 @@ namespace palinka
         /// </summary>
         private void SphereVertexDeclaration()
         {
+            if (vb != null) { vb.Dispose(); ib.Dispose(); }
             vb = new VertexBuffer(typeof(CustomVertex.PositionNormalColored), spheres[0].corner.Length * numSpheres, device, Usage.Dynamic | Usage.WriteOnly, CustomVertex.PositionNormalColored.Format, Pool.Default);
             ib = new IndexBuffer(typeof(int), spheres[0].index.Length * numSpheres, device, Usage.WriteOnly, Pool.Default);
             vertices = new CustomVertex.PositionNormalColored[spheres[0].corner.Length * numSpheres];
@@ -1255,7 +1259,7 @@ namespace palinka
             catch (Exception e)
             {
                 System.Windows.Forms.MessageBox.Show(e.Message);
-                Application.Exit();
+                Environment.Exit(1);
             }
         }
         public void InitializeDevice()
@@ -1280,6 +1284,7 @@ namespace palinka
         {
             try
             {
+                if (keyboard != null) { keyboard.Dispose(); }
                 keyboard = new Microsoft.DirectX.DirectInput.Device(SystemGuid.Keyboard);
                 if (keyboard == null)
                 {
@@ -1299,6 +1304,7 @@ namespace palinka
         {
             try
             {
+                if (kmouse != null) { kmouse.Dispose(); }
                 kmouse = new Microsoft.DirectX.DirectInput.Device(SystemGuid.Mouse);
                 if (kmouse == null)
                 {
@@ -1499,6 +1505,7 @@ namespace palinka
                 String fn = "palinka_" + now.Year + now.Month + now.Day + "_" + now.Hour + now.Minute + now.Second + "__" + now.Millisecond;
                 String curdir = Path.GetDirectoryName(Application.ExecutablePath);
                 SurfaceLoader.Save(curdir + "\\" + fn + ".png", ImageFileFormat.Png, s);
+                s.Dispose();
                 saveConfig(curdir + "\\" + fn + ".xml");
             }
             catch (Exception up)

@@ -208,6 +208,9 @@ namespace palinka
             this.myRotationAxis = s.myRotationAxis;
             this.myAlpha = s.myAlpha;
             this.size = s.size;
+            this.theta = s.theta;
+            this.bulges = s.bulges;
+            this.numLinesOfLongitude = s.numLinesOfLongitude;
         }
 
         public int getNumLinesOfLongitude() { return this.numLinesOfLongitude; }

@@ -100,11 +100,16 @@ namespace Microsoft.DirectX.Direct3D
         public IndexBuffer(Type typeIndexType, int numberIndices, Device device, Usage usage, Pool pool) { }
     }
 
-    public class Surface
+    /// <summary>
+    /// The device's back buffer, as the render target; Dispose lets go of it.
+    /// </summary>
+    public class Surface : IDisposable
     {
         internal Bitmap bitmap;
 
         internal Surface(Bitmap bitmap) { this.bitmap = bitmap; }
+
+        public void Dispose() { bitmap = null; }
     }
 
     public static class SurfaceLoader

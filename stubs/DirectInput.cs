@@ -65,6 +65,9 @@ namespace Microsoft.DirectX.DirectInput
 
         public void SetCooperativeLevel(Control parent, CooperativeLevelFlags flags) { }
 
+        // Holds nothing of its own to let go of: the keys and the wheel are shared by all devices.
+        public void Dispose() { }
+
         public void Acquire()
         {
             lastPosition = Control.MousePosition;

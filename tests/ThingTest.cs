@@ -43,6 +43,18 @@ namespace palinka.Tests
         }
 
         [Fact]
+        public void ACopySpinsAndCapsAsItsOriginalDoes()
+        {
+            sphere copy = new sphere(new sphere(1000, 100, new Random(5), 10, 20, 6, true, 0));
+            Vector3 before = copy.corner[1].Position;
+
+            copy.Rotate();
+
+            Assert.True(Distance(before, copy.corner[1].Position) > 0);
+            Assert.Equal(6 + 1, copy.TranslateAndCreate(0, 0, 0, 0, 0, 0, false).corner.Length);
+        }
+
+        [Fact]
         public void GrowShrinkSetsTheRadiusFromTheCentre()
         {
             sphere s = new sphere(1000, 100, new Random(3), 10, 20, 4, true, 0);
