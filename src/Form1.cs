@@ -183,8 +183,6 @@ namespace palinka
         {
             try
             {
-                Random rr = new Random();
-
                 long JavaITime1 = System.DateTime.Now.Ticks;
                 long JavaITime2 = JavaITime1;
                 
@@ -336,9 +334,9 @@ namespace palinka
 
                     if ((keys[Key.Grave] || mouseButton[2] != 0) )
                     {
-                        // 500 * 10000 ticks is 500 ms, since one tick is 100 ns. Without this,
-                        // holding the key or button would flip the panel on every frame.
-                        if (DateTime.Now.Ticks - JavaITime1 >500*10000)
+                        // Without this 500 ms guard, holding the key or button would flip the
+                        // panel on every frame.
+                        if (DateTime.Now.Ticks - JavaITime1 > 500 * TimeSpan.TicksPerMillisecond)
                         {
                             panel1.Visible = !panel1.Visible;
                             JavaITime1 = DateTime.Now.Ticks;
@@ -349,7 +347,7 @@ namespace palinka
                     {
                         // Same 500 ms guard, so one press of W flips the rotation setting once
                         // instead of every frame.
-                        if (DateTime.Now.Ticks - JavaITime2 > 500 * 10000)
+                        if (DateTime.Now.Ticks - JavaITime2 > 500 * TimeSpan.TicksPerMillisecond)
                         {
                             chkStopRotating.Checked = !chkStopRotating.Checked;
                             JavaITime2 = DateTime.Now.Ticks;
@@ -437,7 +435,6 @@ namespace palinka
                     // or viewz this step.
                     if (redomesh)
                     {
-                        bool make_whole = chkBoxWholeSpheres.Checked;
                         if (chkUseOdd.Checked)
                         {
                             spp = sphereList[thingnumber].TranslateAndCreate(viewx, viewy, viewz, yay1x + sthings, yay1y + sroty, yay1z + srotz, chkBoxWholeSpheres.Checked);
@@ -1387,7 +1384,6 @@ namespace palinka
         /// </summary>
         private void loadConfig(String f)
         {
-            Exception loser = new Exception("Problem in config");
             String dontthrow = "";
             try
             {
@@ -1499,9 +1495,7 @@ namespace palinka
             try
             {
                 Surface s = device.GetRenderTarget(0);
-                DateTime now;
-                now = new DateTime();
-                now = System.DateTime.Now;
+                DateTime now = DateTime.Now;
                 String fn = "palinka_" + now.Year + now.Month + now.Day + "_" + now.Hour + now.Minute + now.Second + "__" + now.Millisecond;
                 String curdir = Path.GetDirectoryName(Application.ExecutablePath);
                 SurfaceLoader.Save(curdir + "\\" + fn + ".png", ImageFileFormat.Png, s);
@@ -1603,7 +1597,7 @@ namespace palinka
                 for (int i = 0; i < numberoftrianglepoints; i++)
                 {
                     // Twelve points at 30° steps around the unit circle in the x-z plane.
-                    double angle = (double)(i) * Math.PI * 2 / numberoftrianglepoints;
+                    double angle = i * Math.PI * 2 / numberoftrianglepoints;
                     float Xvalue = (float)Math.Cos(angle);
 
                     float Yvalue = indexpentagon;
@@ -1622,7 +1616,7 @@ namespace palinka
 
                 for (int i = 0; i < numberoftrianglepoints; i++)
                 {
-                    int t1 = 0 + 0;
+                    int t1 = 0;
                     int t2 = i + 1;
                     int t3;
                     // The last fan triangle wraps back to vertex 1, the first rim point.
@@ -1649,14 +1643,13 @@ namespace palinka
                 {
                     CustomVertex.PositionNormalColored vr = new CustomVertex.PositionNormalColored();
                     Vector4 v3 = new Vector4();
-                    Matrix m = new Matrix();
                     for (int j = 0; j < numberoftrianglepoints; j++)
                     {
 
-                        double angle = (double)(j) * Math.PI * 2 / numberoftrianglepoints;
+                        double angle = j * Math.PI * 2 / numberoftrianglepoints;
                         float Xvalue = (float)Math.Cos(angle);
 
-                        float Yvalue = (float)((indexpentagon + xd) * 0.01f);
+                        float Yvalue = (indexpentagon + xd) * 0.01f;
                         float Zvalue = (float)Math.Sin(angle);
 
                         v3.X = Xvalue;
@@ -1856,7 +1849,7 @@ namespace palinka
 
             for (int iii = 0; iii < numCubes; iii++)
             {
-                cube c = new cube((float)2, 0, 0, 0, rrrrr, 127, 127);
+                cube c = new cube(2, 0, 0, 0, rrrrr, 127, 127);
                 cubeList.Add(c);
             }
 

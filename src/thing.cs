@@ -247,20 +247,19 @@ namespace palinka
 
                 for (int i = 0, a=0; i < longitudes; i++)
                 {
-                    int t1 = i;
                     // In the cap the pole sits at local index longitudes, and each fan triangle
                     // joins it to neighbouring ring vertices.
                     index[a++] = longitudes;
                     // The last ring vertex connects back to vertex 0 to close the circle.
-                    if (t1 + 1 == longitudes)
+                    if (i + 1 == longitudes)
                     {
                         index[a++] = 0;
                     }
                     else
                     {
-                        index[a++] = t1 + 1;
+                        index[a++] = i + 1;
                     }
-                    index[a++] = t1;
+                    index[a++] = i;
                 }
             }
 
@@ -445,7 +444,6 @@ namespace palinka
         {
             if (this.bulge)
             {
-                Vector4 temp = new Vector4();
                 float factor = 0.75f * (float)Math.Sin(bulges * n * 2.0 * Math.PI / steps);
                 for (int i = 0; i < corner.Length; i++)
                 {
@@ -466,7 +464,6 @@ namespace palinka
         /// </summary>
         public void GrowShrink(float grow)
         {
-            Vector4 temp = new Vector4();
             for (int i = 0; i < corner.Length; i++)
             {
                 corner[i].Position = corner[i].Position - centre;
