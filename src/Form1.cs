@@ -183,8 +183,8 @@ namespace palinka
         {
             try
             {
-                long JavaITime1 = System.DateTime.Now.Ticks;
-                long JavaITime2 = JavaITime1;
+                long lastPanelToggle = System.DateTime.Now.Ticks;
+                long lastRotationToggle = lastPanelToggle;
                 
 
                 // Violet marks a run in progress; the finally block restores the default colour.
@@ -202,22 +202,22 @@ namespace palinka
                     clearColor = (Color)cc.ConvertFromString(comboColor.SelectedItem.ToString());
                     klear();
                 }
-                float camerax = (float)nudCameraz.Value;
+                float cameraz = (float)nudCameraz.Value;
                 float viewx = 0.0f;
                 float viewy = 0.0f;
                 float viewz = 0.0f;
-                float yay2x = 0.0f;
-                float yay2y = 0.0f;
-                float yay2z = 0.0f;
-                float yay1x = 0.0f;
-                float yay1y = 0.0f;
-                float yay1z = 0.0f;
+                float partturnx = 0.0f;
+                float partturny = 0.0f;
+                float partturnz = 0.0f;
+                float turnx = 0.0f;
+                float turny = 0.0f;
+                float turnz = 0.0f;
                 float panx = 0.0f;
                 float pany = 0.0f;
                 float viewxycoeff = 0.031f;
                 float srotz = 0.0f;
                 float sroty = 0.0f;
-                float sthings = 0.0f;
+                float srotx = 0.0f;
                 bool redomesh = false;
                 int steps = (int)nudSteps.Value;
                 // Builds one mesh per shape, then uploads all of them as one combined buffer.
@@ -234,13 +234,13 @@ namespace palinka
                     // step, one full turn every 300 steps.
                     srotz = (float)((float)nudZ.Value * 2.0 * Math.PI / 3600.0) * iii;
                     sroty = (float)((float)nudY.Value * 2.0 * Math.PI / 3600.0) * iii;
-                    sthings = (float)((float)nudX.Value * 2.0 * Math.PI / 3600.0) * iii;
+                    srotx = (float)((float)nudX.Value * 2.0 * Math.PI / 3600.0) * iii;
                     viewx = 0.0f;
                     viewy = 0.0f;
                     viewz = 0.0f;
-                    yay2x = 0.0f;
-                    yay2y = 0.0f;
-                    yay2z = 0.0f;
+                    partturnx = 0.0f;
+                    partturny = 0.0f;
+                    partturnz = 0.0f;
                     redomesh = false;
                     KeyboardState keys = keyboard.GetCurrentKeyboardState();
                     MouseState mouse = kmouse.CurrentMouseState;
@@ -295,11 +295,11 @@ namespace palinka
                     }
                     if (keys[Key.F])
                     {
-                        camerax -= -viewxycoeff;
+                        cameraz -= -viewxycoeff;
                     }
                     if (keys[Key.V])
                     {
-                        camerax -= viewxycoeff;
+                        cameraz -= viewxycoeff;
                     }
                     if (keys[Key.Period])
                     {
@@ -336,10 +336,10 @@ namespace palinka
                     {
                         // Without this 500 ms guard, holding the key or button would flip the
                         // panel on every frame.
-                        if (DateTime.Now.Ticks - JavaITime1 > 500 * TimeSpan.TicksPerMillisecond)
+                        if (DateTime.Now.Ticks - lastPanelToggle > 500 * TimeSpan.TicksPerMillisecond)
                         {
                             panel1.Visible = !panel1.Visible;
-                            JavaITime1 = DateTime.Now.Ticks;
+                            lastPanelToggle = DateTime.Now.Ticks;
                         }
 
                     }
@@ -347,10 +347,10 @@ namespace palinka
                     {
                         // Same 500 ms guard, so one press of W flips the rotation setting once
                         // instead of every frame.
-                        if (DateTime.Now.Ticks - JavaITime2 > 500 * TimeSpan.TicksPerMillisecond)
+                        if (DateTime.Now.Ticks - lastRotationToggle > 500 * TimeSpan.TicksPerMillisecond)
                         {
                             chkStopRotating.Checked = !chkStopRotating.Checked;
-                            JavaITime2 = DateTime.Now.Ticks;
+                            lastRotationToggle = DateTime.Now.Ticks;
                         }
 
                     }
@@ -364,10 +364,10 @@ namespace palinka
                     {
                         if (mouse.X != 0 || mouse.Y != 0)
                         {
-                            // Panning grows with camera distance: at camerax = -10 each mouse unit
+                            // Panning grows with camera distance: at cameraz = -10 each mouse unit
                             // moves 0.031 * 1.1 = 0.0341.
-                            panx -= viewxycoeff * mouse.X * (1 + Math.Abs(camerax) / 100);
-                            pany += viewxycoeff * mouse.Y * (1 + Math.Abs(camerax) / 100);
+                            panx -= viewxycoeff * mouse.X * (1 + Math.Abs(cameraz) / 100);
+                            pany += viewxycoeff * mouse.Y * (1 + Math.Abs(cameraz) / 100);
                         }
                     }
 
@@ -394,41 +394,41 @@ namespace palinka
                     {
                         // Without the left button, the wheel zooms: one notch of 120 moves the
                         // camera 0.5 units.
-                        camerax += mouse.Z / 240.0f;
+                        cameraz += mouse.Z / 240.0f;
                     }
                     if (mouseButton[1] != 0)
                     {
                         if (mouse.X != 0 || mouse.Y != 0 || mouse.Z != 0)
                         {
-                            yay1x += viewxycoeff * mouse.Y;
-                            yay1y += viewxycoeff * mouse.X;
-                            yay1z += viewxycoeff * mouse.Z / 120.0f;
+                            turnx += viewxycoeff * mouse.Y;
+                            turny += viewxycoeff * mouse.X;
+                            turnz += viewxycoeff * mouse.Z / 120.0f;
                         }
                     }
 
                     if (keys[Key.NumPad8])
                     {
-                        yay1x += -viewxycoeff;
+                        turnx += -viewxycoeff;
                     }
                     if (keys[Key.NumPad2])
                     {
-                        yay1x += viewxycoeff;
+                        turnx += viewxycoeff;
                     }
                     if (keys[Key.NumPad4])
                     {
-                        yay1y += -viewxycoeff;
+                        turny += -viewxycoeff;
                     }
                     if (keys[Key.NumPad6])
                     {
-                        yay1y += viewxycoeff;
+                        turny += viewxycoeff;
                     }
                     if (keys[Key.NumPad7])
                     {
-                        yay1z += -viewxycoeff;
+                        turnz += -viewxycoeff;
                     }
                     if (keys[Key.NumPad9])
                     {
-                        yay1z += viewxycoeff;
+                        turnz += viewxycoeff;
                     }
 
                     // The mesh is rebuilt only when a view key or a left-drag changed viewx, viewy
@@ -437,8 +437,8 @@ namespace palinka
                     {
                         if (chkUseOdd.Checked)
                         {
-                            spp = sphereList[thingnumber].TranslateAndCreate(viewx, viewy, viewz, yay1x + sthings, yay1y + sroty, yay1z + srotz, chkBoxWholeSpheres.Checked);
-                            spp.Rotate(yay2x, yay2y, yay2z);
+                            spp = sphereList[thingnumber].TranslateAndCreate(viewx, viewy, viewz, turnx + srotx, turny + sroty, turnz + srotz, chkBoxWholeSpheres.Checked);
+                            spp.Rotate(partturnx, partturny, partturnz);
                             spp.CalculateNormals();
                             sphereList.Add(spp);
                             // Indices are offset by the current vertex count before the vertices
@@ -454,8 +454,8 @@ namespace palinka
 
                             // This second part is built from the last list entry, which is the
                             // part just added above.
-                            spp = sphereList[sphereList.Count - 1].TranslateAndCreate(viewx, viewy, viewz, yay1x + sthings, yay1y + sroty, yay1z + srotz, chkUseOdd.Checked);
-                            spp.Rotate(yay2x, yay2y, yay2z);
+                            spp = sphereList[sphereList.Count - 1].TranslateAndCreate(viewx, viewy, viewz, turnx + srotx, turny + sroty, turnz + srotz, chkUseOdd.Checked);
+                            spp.Rotate(partturnx, partturny, partturnz);
                             spp.CalculateNormals();
                             for (int jjj = 0; jjj < spp.index.Length; jjj++)
                             {
@@ -473,8 +473,8 @@ namespace palinka
                             // next partial.
                             if (numberofpartialsadded == 0)
                             {
-                                spp = sphereList[thingnumber].TranslateAndCreate(viewx, viewy, viewz, yay1x + sthings, yay1y + sroty, yay1z + srotz, chkBoxWholeSpheres.Checked);
-                                spp.Rotate(yay2x, yay2y, yay2z);
+                                spp = sphereList[thingnumber].TranslateAndCreate(viewx, viewy, viewz, turnx + srotx, turny + sroty, turnz + srotz, chkBoxWholeSpheres.Checked);
+                                spp.Rotate(partturnx, partturny, partturnz);
                                 spp.CalculateNormals();
                                 sphereList.Add(spp);
                                 for (int jjj = 0; jjj < spp.index.Length; jjj++)
@@ -486,8 +486,8 @@ namespace palinka
                                     verticesList.Add(spp.corner[jjj]);
                                 }
 
-                                spp = sphereList[thingnumber].TranslateAndCreate(viewx, viewy, viewz, yay1x + sthings, yay1y + sroty, yay1z + srotz, chkBoxWholeSpheres.Checked);
-                                spp.Rotate(yay2x, yay2y, yay2z);
+                                spp = sphereList[thingnumber].TranslateAndCreate(viewx, viewy, viewz, turnx + srotx, turny + sroty, turnz + srotz, chkBoxWholeSpheres.Checked);
+                                spp.Rotate(partturnx, partturny, partturnz);
                                 spp.CalculateNormals();
                                 sphereList.Add(spp);
                                 numberofpartialsadded++;
@@ -495,11 +495,11 @@ namespace palinka
                             else
                             {
                                 //partial
-                                spp = sphereList[sphereList.Count - 1].TranslateAndCreate(viewx, viewy, viewz, yay1x + sthings, yay1y + sroty, yay1z + srotz, chkBoxWholeSpheres.Checked);
+                                spp = sphereList[sphereList.Count - 1].TranslateAndCreate(viewx, viewy, viewz, turnx + srotx, turny + sroty, turnz + srotz, chkBoxWholeSpheres.Checked);
                                 // Turns the part about the axis perpendicular to +z and the view
                                 // offset, by the dot product of the two.
                                 spp.Rotate(Vector3.Cross(new Vector3(0, 0, 1), new Vector3(viewx, viewy, viewz)), Vector3.Dot(new Vector3(0, 0, 1), new Vector3(viewx, viewy, viewz)));
-                                spp.Rotate(yay2x, yay2y, yay2z);
+                                spp.Rotate(partturnx, partturny, partturnz);
                                 spp.CalculateNormals();
                                 sphereList.Add(spp);
                                 numberofpartialsadded++;
@@ -609,22 +609,22 @@ namespace palinka
 
                     // The camera looks straight down z at (panx, pany, 0), so panning moves eye
                     // and target together.
-                    device.Transform.View = Matrix.LookAtLH(new Vector3(panx, pany, camerax), new Vector3(panx, pany, 0), new Vector3(0.0f, 1.0f, 0.0f));
+                    device.Transform.View = Matrix.LookAtLH(new Vector3(panx, pany, cameraz), new Vector3(panx, pany, 0), new Vector3(0.0f, 1.0f, 0.0f));
                     // With rotation stopped, only the user's accumulated turn is applied;
                     // otherwise the automatic per-step angles are added to it.
                     if (chkStopRotating.Checked)
                     {
                         device.Transform.World =
-                            Matrix.RotationZ(yay1z)
-                            * Matrix.RotationY(yay1y)
-                            * Matrix.RotationX(yay1x);
+                            Matrix.RotationZ(turnz)
+                            * Matrix.RotationY(turny)
+                            * Matrix.RotationX(turnx);
                     }
                     else
                     {
                         device.Transform.World =
-                            Matrix.RotationZ(srotz + yay1z)
-                            * Matrix.RotationY(sroty + yay1y)
-                            * Matrix.RotationX(sthings + yay1x);
+                            Matrix.RotationZ(srotz + turnz)
+                            * Matrix.RotationY(sroty + turny)
+                            * Matrix.RotationX(srotx + turnx);
                     }
 
 
@@ -647,8 +647,8 @@ namespace palinka
                             // indices of the first sphere. The whole first sphere is skipped apart
                             // from that band.
                             int firstpartialloc = sphereList[0].index.Length - (sphereList[0].getNumLinesOfLongitude() * 3);
-                            int numpartialstiangles = (indicesList.Count - firstpartialloc) / 3;
-                            device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, verticesList.Count, firstpartialloc, numpartialstiangles);
+                            int numpartialtriangles = (indicesList.Count - firstpartialloc) / 3;
+                            device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, verticesList.Count, firstpartialloc, numpartialtriangles);
                         }
                     }
 
@@ -697,9 +697,9 @@ namespace palinka
             panel1.Focus();
             int numberofthings;
             bool onlysphere = false;
-            float matrixS1 = 0.0f;
-            float matrixS2 = 0.0f;
-            float matrixS3 = 0.0f;
+            float steprotz = 0.0f;
+            float steproty = 0.0f;
+            float steprotx = 0.0f;
             try
             {
                 indicator.BackColor = Color.Violet;
@@ -732,10 +732,10 @@ namespace palinka
                 int steps = (int)nudSteps.Value;
                 double bounces = (double)nudBounces.Value;
                 double bdepth = (double)nudBounceDepth.Value;
-                float camerax = (float)nudCameraz.Value;
-                float yay1 = 0.0f;
-                float yay2 = 0.0f;
-                float yay3 = 0.0f;
+                float cameraz = (float)nudCameraz.Value;
+                float turnz = 0.0f;
+                float turny = 0.0f;
+                float turnx = 0.0f;
                 float viewxycoeff = 0.01f;
                 float viewx = 0.0f;
                 float viewy = 0.0f;
@@ -759,15 +759,15 @@ namespace palinka
                     byte[] mouseButton = mouseState.GetMouseButtons();
                     if (mouseButton[0] == 0 && mouseState.Z != 0)
                     {
-                        camerax += mouseState.Z / 240.0f;
+                        cameraz += mouseState.Z / 240.0f;
                     }
                     if (mouseButton[1] != 0)
                     {
                         if (mouseState.X != 0 || mouseState.Y != 0 || mouseState.Z != 0)
                         {
-                            yay3 += viewxycoeff * mouseState.Y;
-                            yay2 += viewxycoeff * mouseState.X;
-                            camerax += viewxycoeff * mouseState.Z / 120.0f;
+                            turnx += viewxycoeff * mouseState.Y;
+                            turny += viewxycoeff * mouseState.X;
+                            cameraz += viewxycoeff * mouseState.Z / 120.0f;
                         }
                     }
                     if (keyboard1[Key.X])
@@ -820,9 +820,9 @@ namespace palinka
                             }
                         }
                     }
-                    matrixS1 = (float)((float)nudZ.Value * 2.0 * Math.PI / 3600.0);
-                    matrixS2 = (float)((float)nudY.Value * 2.0 * Math.PI / 3600.0);
-                    matrixS3 = (float)((float)nudX.Value * 2.0 * Math.PI / 3600.0);
+                    steprotz = (float)((float)nudZ.Value * 2.0 * Math.PI / 3600.0);
+                    steproty = (float)((float)nudY.Value * 2.0 * Math.PI / 3600.0);
+                    steprotx = (float)((float)nudX.Value * 2.0 * Math.PI / 3600.0);
                     doingdrawing = true;
                     device.Lights[0].Enabled = chkLight0.Checked;
                     device.Lights[1].Enabled = chkLight1.Checked;
@@ -912,12 +912,12 @@ namespace palinka
                     }
                     // Bounce: the camera z swings by bdepth * sin(bounces * 2π * iii / steps).
                     // bounces = 1 gives one full swing over the run; bdepth 5 moves it ±5 around
-                    // camerax.
-                    device.Transform.View = Matrix.LookAtLH(new Vector3(viewx, viewy, camerax - (float)(bdepth * Math.Sin(bounces * iii * Math.PI * 2 / steps))), new Vector3(viewx, viewy, 0), new Vector3(0.0f, 1.0f, 0.0f));
+                    // cameraz.
+                    device.Transform.View = Matrix.LookAtLH(new Vector3(viewx, viewy, cameraz - (float)(bdepth * Math.Sin(bounces * iii * Math.PI * 2 / steps))), new Vector3(viewx, viewy, 0), new Vector3(0.0f, 1.0f, 0.0f));
                     device.Transform.World =
-                        Matrix.RotationZ(matrixS1 * iii + yay1)
-                        * Matrix.RotationY(matrixS2 * iii + yay2)
-                        * Matrix.RotationX(matrixS3 * iii + yay3);
+                        Matrix.RotationZ(steprotz * iii + turnz)
+                        * Matrix.RotationY(steproty * iii + turny)
+                        * Matrix.RotationX(steprotx * iii + turnx);
 
 
 
