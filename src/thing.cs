@@ -158,7 +158,7 @@ namespace palinka
         public void Rotate()
         {
             Vector4 temp = new Vector4();
-            Matrix matRotZ = Matrix.RotationAxis
+            Matrix matRot = Matrix.RotationAxis
                     (corner[axisStartVertex].Position - corner[7 - axisStartVertex].Position, theta);
 
             for (int i = 0; i < 8; i++)
@@ -172,7 +172,7 @@ namespace palinka
                 // W = 1 keeps the point in homogeneous form; a pure rotation matrix leaves it at
                 // 1.
                 temp.W = 1;
-                temp.Transform(matRotZ);
+                temp.Transform(matRot);
                 corner[i].Position = new Vector3(temp.X, temp.Y, temp.Z);
                 corner[i].Position = corner[i].Position + axisStartVertexOffset;
             }
@@ -220,7 +220,7 @@ namespace palinka
         /// last ring and the bottom pole as a flat cap.
         /// </summary>
         public sphere(Vector3 cnt, CustomVertex.PositionNormalColored[] crnr, 
-                        int[] idx, bool blg, Vector3 myrotx, int myalp, float sze, int longitudes, bool whole)
+                        int[] idx, bool blg, Vector3 myrotaxis, int myalp, float sze, int longitudes, bool whole)
         {
             this.centre = cnt;
 
@@ -264,7 +264,7 @@ namespace palinka
             }
 
             this.bulge = blg;
-            this.myRotationAxis = myrotx;
+            this.myRotationAxis = myrotaxis;
             this.myAlpha = myalp;
             this.size = sze;
             this.numLinesOfLongitude = longitudes;
@@ -327,7 +327,7 @@ namespace palinka
             corner[numPoints - 1].Position = new Vector3(0 + offsetx, 0 + offsety, -1 * size + offsetz);
 
             int r, g, b;
-            int om = rrr.Next(Math.Min(minalpha, maxalpha), Math.Max(minalpha, maxalpha));
+            int alpha = rrr.Next(Math.Min(minalpha, maxalpha), Math.Max(minalpha, maxalpha));
             
             // Base channels stay below 160, so adding up to 39 below keeps every channel within
             // 255.
@@ -344,11 +344,11 @@ namespace palinka
                     roffset = r + rrr.Next(40);
                     goffset = g + rrr.Next(40);
                     boffset = b + rrr.Next(40);
-                    corner[j].Color = System.Drawing.Color.FromArgb(om, roffset, goffset, boffset).ToArgb();
+                    corner[j].Color = System.Drawing.Color.FromArgb(alpha, roffset, goffset, boffset).ToArgb();
                 }
                 else
                 {
-                    corner[j].Color = System.Drawing.Color.FromArgb(om, r, g, b).ToArgb();
+                    corner[j].Color = System.Drawing.Color.FromArgb(alpha, r, g, b).ToArgb();
                 }
             }
 
@@ -498,9 +498,9 @@ namespace palinka
             temp.Z = zz;
             temp.W = 1;
 
-            Matrix matRotZ = Matrix.RotationX(-xTheta) * Matrix.RotationY(-yTheta) * Matrix.RotationZ(-zTheta);
+            Matrix matRot = Matrix.RotationX(-xTheta) * Matrix.RotationY(-yTheta) * Matrix.RotationZ(-zTheta);
 
-            temp.Transform(matRotZ);
+            temp.Transform(matRot);
 
             Vector3 myVector = new Vector3(temp.X, temp.Y, temp.Z);
             // theta and bulges are not passed on, so the copy's own Rotate() uses an angle of zero
@@ -525,7 +525,7 @@ namespace palinka
         public void Rotate()
         {
             Vector4 temp = new Vector4();
-            Matrix matRotZ = Matrix.RotationAxis(this.myRotationAxis, theta);
+            Matrix matRot = Matrix.RotationAxis(this.myRotationAxis, theta);
 
             for (int i = 0; i < this.corner.Length; i++)
             {
@@ -534,7 +534,7 @@ namespace palinka
                 temp.Y = corner[i].Position.Y;
                 temp.Z = corner[i].Position.Z;
                 temp.W = 1;
-                temp.Transform(matRotZ);
+                temp.Transform(matRot);
                 corner[i].Position = new Vector3(temp.X, temp.Y, temp.Z);
                 corner[i].Position = corner[i].Position + this.centre;
             }
@@ -543,7 +543,7 @@ namespace palinka
         public void Rotate(Vector3 myAxis, float myTheta)
         {
             Vector4 temp = new Vector4();
-            Matrix matRotZ = Matrix.RotationAxis(myAxis, myTheta);
+            Matrix matRot = Matrix.RotationAxis(myAxis, myTheta);
 
             for (int i = 0; i < this.corner.Length; i++)
             {
@@ -552,7 +552,7 @@ namespace palinka
                 temp.Y = corner[i].Position.Y;
                 temp.Z = corner[i].Position.Z;
                 temp.W = 1;
-                temp.Transform(matRotZ);
+                temp.Transform(matRot);
                 corner[i].Position = new Vector3(temp.X, temp.Y, temp.Z);
                 corner[i].Position = corner[i].Position + this.centre;
             }
@@ -561,7 +561,7 @@ namespace palinka
         public void Rotate(float mytheta)
         {
             Vector4 temp = new Vector4();
-            Matrix matRotZ = Matrix.RotationAxis(this.myRotationAxis, mytheta);
+            Matrix matRot = Matrix.RotationAxis(this.myRotationAxis, mytheta);
 
             for (int i = 0; i < this.corner.Length; i++)
             {
@@ -570,7 +570,7 @@ namespace palinka
                 temp.Y = corner[i].Position.Y;
                 temp.Z = corner[i].Position.Z;
                 temp.W = 1;
-                temp.Transform(matRotZ);
+                temp.Transform(matRot);
                 corner[i].Position = new Vector3(temp.X, temp.Y, temp.Z);
                 corner[i].Position = corner[i].Position + this.centre;
             }
