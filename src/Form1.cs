@@ -80,7 +80,7 @@ namespace palinka
         private System.Windows.Forms.NumericUpDown nudBounceDepth;
         private System.Windows.Forms.CheckBox chkClearBefore;
         private System.Windows.Forms.ComboBox comboColor;
-        private System.Windows.Forms.Label wtf;
+        private System.Windows.Forms.Label progress;
         private System.Windows.Forms.CheckBox chkSpheres;
         private System.Windows.Forms.Label label12;
         private System.Windows.Forms.NumericUpDown nudSpherelines;
@@ -99,7 +99,7 @@ namespace palinka
         private System.Windows.Forms.Button button1;
         private System.Windows.Forms.CheckBox chkBoxInteractive;
         private System.Windows.Forms.CheckBox chkBoxWholeSpheres;
-        private System.Windows.Forms.Label aaaaaaaa;
+        private System.Windows.Forms.Label focusTarget;
         private System.Windows.Forms.CheckBox chkStartWholeSphere;
         private System.Windows.Forms.CheckBox chkUseOdd;
         private System.Windows.Forms.Label label14;
@@ -1005,8 +1005,8 @@ namespace palinka
             for (int iii = 0; iii < numSpheres; iii++)
             {
                 spheres[iii] = new sphere(nudEdge.Value, nudSpacing.Value, rrr, (int)nudMinAlpha.Value, (int)nudMaxalpha.Value + 1, (int)nudSpherelines.Value, chkMulti.Checked, (int)nudBulgeTimes.Value);
-                wtf.Text = "" + iii;
-                wtf.Refresh();
+                progress.Text = "" + iii;
+                progress.Refresh();
             }
         }
 
@@ -1022,8 +1022,8 @@ namespace palinka
                 sphereList.Add(s.TranslateAndCreate(0, 0, 0, 0, 0, 0, whole));
 
 
-                wtf.Text = "" + iii;
-                wtf.Refresh();
+                progress.Text = "" + iii;
+                progress.Refresh();
             }
 
 
@@ -1490,7 +1490,7 @@ namespace palinka
         /// name. The date fields are joined without padding; the millisecond suffix separates saves
         /// made within one second.
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private void btnSaveStuff_Click(object sender, EventArgs e)
         {
             try
             {
@@ -1548,7 +1548,7 @@ namespace palinka
         {
             if (!doingdrawing)
             {
-                aaaaaaaa.Focus();
+                focusTarget.Focus();
                 if (chkBoxInteractive.Checked)
                 {
                     drawPalinka2();
@@ -1829,7 +1829,7 @@ namespace palinka
         /// <summary>
         /// Draws one fixed cube of edge 2 at the origin with alpha 127, as a single frame.
         /// </summary>
-        private void button2_Click_1(object sender, EventArgs e)
+        private void button2_Click(object sender, EventArgs e)
         {
             Random rrrrr = new Random();
 
@@ -1942,7 +1942,7 @@ namespace palinka
             this.nudSpacing = new System.Windows.Forms.NumericUpDown();
             this.chkUseOdd = new System.Windows.Forms.CheckBox();
             this.chkStartWholeSphere = new System.Windows.Forms.CheckBox();
-            this.aaaaaaaa = new System.Windows.Forms.Label();
+            this.focusTarget = new System.Windows.Forms.Label();
             this.chkBoxWholeSpheres = new System.Windows.Forms.CheckBox();
             this.button1 = new System.Windows.Forms.Button();
             this.chkBoxInteractive = new System.Windows.Forms.CheckBox();
@@ -1961,7 +1961,7 @@ namespace palinka
             this.label12 = new System.Windows.Forms.Label();
             this.nudSpherelines = new System.Windows.Forms.NumericUpDown();
             this.chkSpheres = new System.Windows.Forms.CheckBox();
-            this.wtf = new System.Windows.Forms.Label();
+            this.progress = new System.Windows.Forms.Label();
             this.comboColor = new System.Windows.Forms.ComboBox();
             this.chkClearBefore = new System.Windows.Forms.CheckBox();
             this.label11 = new System.Windows.Forms.Label();
@@ -2023,7 +2023,7 @@ namespace palinka
             this.panel1.Controls.Add(this.nudSpacing);
             this.panel1.Controls.Add(this.chkUseOdd);
             this.panel1.Controls.Add(this.chkStartWholeSphere);
-            this.panel1.Controls.Add(this.aaaaaaaa);
+            this.panel1.Controls.Add(this.focusTarget);
             this.panel1.Controls.Add(this.chkBoxWholeSpheres);
             this.panel1.Controls.Add(this.button1);
             this.panel1.Controls.Add(this.chkBoxInteractive);
@@ -2042,7 +2042,7 @@ namespace palinka
             this.panel1.Controls.Add(this.label12);
             this.panel1.Controls.Add(this.nudSpherelines);
             this.panel1.Controls.Add(this.chkSpheres);
-            this.panel1.Controls.Add(this.wtf);
+            this.panel1.Controls.Add(this.progress);
             this.panel1.Controls.Add(this.comboColor);
             this.panel1.Controls.Add(this.chkClearBefore);
             this.panel1.Controls.Add(this.label11);
@@ -2089,7 +2089,7 @@ namespace palinka
             this.button2.Text = "button2";
             this.button2.UseVisualStyleBackColor = true;
             this.button2.Visible = false;
-            this.button2.Click += new System.EventHandler(this.button2_Click_1);
+            this.button2.Click += new System.EventHandler(this.button2_Click);
             // 
             // btnChrest
             // 
@@ -2200,13 +2200,13 @@ namespace palinka
             this.chkStartWholeSphere.Text = "start whole?";
             this.chkStartWholeSphere.UseVisualStyleBackColor = true;
             // 
-            // aaaaaaaa
+            // focusTarget
             // 
-            this.aaaaaaaa.AutoSize = true;
-            this.aaaaaaaa.Location = new System.Drawing.Point(135, 90);
-            this.aaaaaaaa.Name = "aaaaaaaa";
-            this.aaaaaaaa.Size = new System.Drawing.Size(0, 13);
-            this.aaaaaaaa.TabIndex = 48;
+            this.focusTarget.AutoSize = true;
+            this.focusTarget.Location = new System.Drawing.Point(135, 90);
+            this.focusTarget.Name = "focusTarget";
+            this.focusTarget.Size = new System.Drawing.Size(0, 13);
+            this.focusTarget.TabIndex = 48;
             // 
             // chkBoxWholeSpheres
             // 
@@ -2398,14 +2398,14 @@ namespace palinka
             this.chkSpheres.Text = "use spheres?";
             this.chkSpheres.UseVisualStyleBackColor = true;
             // 
-            // wtf
+            // progress
             // 
-            this.wtf.AutoSize = true;
-            this.wtf.Location = new System.Drawing.Point(3, 669);
-            this.wtf.Name = "wtf";
-            this.wtf.Size = new System.Drawing.Size(10, 13);
-            this.wtf.TabIndex = 28;
-            this.wtf.Text = " ";
+            this.progress.AutoSize = true;
+            this.progress.Location = new System.Drawing.Point(3, 669);
+            this.progress.Name = "progress";
+            this.progress.Size = new System.Drawing.Size(10, 13);
+            this.progress.TabIndex = 28;
+            this.progress.Text = " ";
             // 
             // comboColor
             // 
@@ -2469,7 +2469,7 @@ namespace palinka
             this.btnSaveStuff.TabIndex = 24;
             this.btnSaveStuff.Text = "save stuff";
             this.btnSaveStuff.UseVisualStyleBackColor = true;
-            this.btnSaveStuff.Click += new System.EventHandler(this.button2_Click);
+            this.btnSaveStuff.Click += new System.EventHandler(this.btnSaveStuff_Click);
             // 
             // label10
             // 
