@@ -468,9 +468,9 @@ namespace palinka
                         }
                         else
                         {
-                            // The first change after choosing a shape adds two parts but uploads
-                            // only the first. The second stays in sphereList as the base for the
-                            // next partial.
+                            // The first change after choosing a shape adds two parts. The first is
+                            // uploaded here; the second is uploaded below and stitched to it, and
+                            // stays in sphereList as the base for the next partial.
                             if (numberofpartialsadded == 0)
                             {
                                 spp = sphereList[thingnumber].TranslateAndCreate(viewx, viewy, viewz, turnx + srotx, turny + sroty, turnz + srotz, chkBoxWholeSpheres.Checked);
@@ -1384,7 +1384,7 @@ namespace palinka
         /// </summary>
         private void loadConfig(String f)
         {
-            String dontthrow = "";
+            String lastProblem = "";
             try
             {
 
@@ -1423,7 +1423,7 @@ namespace palinka
                             {
                                 // Remembers the last bad element so an exception later in the loop
                                 // can name it.
-                                dontthrow = " (" + f + ") with '" + c.AccessibleDescription + "'";
+                                lastProblem = " (" + f + ") with '" + c.AccessibleDescription + "'";
                                 System.Windows.Forms.MessageBox.Show("Problem in config (" + f + ") with '" + c.AccessibleDescription + "'");
                             }
                         }
@@ -1440,7 +1440,7 @@ namespace palinka
                             }
                             else
                             {
-                                dontthrow = " (" + f + ") with '" + c.AccessibleDescription + "'";
+                                lastProblem = " (" + f + ") with '" + c.AccessibleDescription + "'";
                                 System.Windows.Forms.MessageBox.Show("Problem in config (" + f + ") with '" + c.AccessibleDescription + "'");
                             }
                         }
@@ -1458,7 +1458,7 @@ namespace palinka
                             }
                             else
                             {
-                                dontthrow = " (" + f + ") with '" + c.AccessibleDescription + "'";
+                                lastProblem = " (" + f + ") with '" + c.AccessibleDescription + "'";
                                 System.Windows.Forms.MessageBox.Show("Problem in config (" + f + ") with '" + c.AccessibleDescription + "'");
                             }
                         }
@@ -1468,7 +1468,7 @@ namespace palinka
             }
             catch (Exception pecs)
             {
-                System.Windows.Forms.MessageBox.Show("Error: " + pecs.Message + dontthrow);
+                System.Windows.Forms.MessageBox.Show("Error: " + pecs.Message + lastProblem);
             }
         }
 
@@ -1582,7 +1582,7 @@ namespace palinka
                 InitializeDevice();
                 device.Transform.View = Matrix.LookAtLH(new Vector3(0, 0, -10), new Vector3(0, 0, 0), new Vector3(0, 1, 0));
                 klear();
-                int indexpentagon = 0;
+                int ringnumber = 0;
                 int numberoftrianglepoints = 12;
                 ArrayList vertexpoints = new ArrayList();
                 ArrayList indexpoints = new ArrayList();
@@ -1600,7 +1600,7 @@ namespace palinka
                     double angle = i * Math.PI * 2 / numberoftrianglepoints;
                     float Xvalue = (float)Math.Cos(angle);
 
-                    float Yvalue = indexpentagon;
+                    float Yvalue = ringnumber;
                     float Zvalue = (float)Math.Sin(angle);
                     v2.Position = new Vector3(Xvalue, Yvalue, Zvalue);
                     v2.Color = Color.Black.ToArgb();
@@ -1635,11 +1635,11 @@ namespace palinka
 
                 }
 
-                indexpentagon++;
+                ringnumber++;
                 vb = new VertexBuffer(typeof(CustomVertex.PositionNormalColored), vertexpoints.Count, device, Usage.Dynamic | Usage.WriteOnly, CustomVertex.PositionNormalColored.Format, Pool.Default);
                 ib = new IndexBuffer(typeof(int), indexpoints.Count, device, Usage.WriteOnly, Pool.Default);
                 float xd = (float)Math.PI / 30;
-                for (; indexpentagon < 3; indexpentagon++)
+                for (; ringnumber < 3; ringnumber++)
                 {
                     CustomVertex.PositionNormalColored vr = new CustomVertex.PositionNormalColored();
                     Vector4 v3 = new Vector4();
@@ -1649,7 +1649,7 @@ namespace palinka
                         double angle = j * Math.PI * 2 / numberoftrianglepoints;
                         float Xvalue = (float)Math.Cos(angle);
 
-                        float Yvalue = (indexpentagon + xd) * 0.01f;
+                        float Yvalue = (ringnumber + xd) * 0.01f;
                         float Zvalue = (float)Math.Sin(angle);
 
                         v3.X = Xvalue;
@@ -1657,7 +1657,7 @@ namespace palinka
                         v3.Z = Zvalue;
                         v3.W = 1;
 
-                        Matrix.RotationZ(indexpentagon * xd);
+                        Matrix.RotationZ(ringnumber * xd);
 
                         vr.Position = new Vector3(v3.X, v3.Y, v3.Z);
                         arivertexpoints.Add(v3.X);
@@ -1670,28 +1670,28 @@ namespace palinka
 
                         if ((k + 2) % numberoftrianglepoints == 0)
                         {
-                            t1b = (indexpentagon) * numberoftrianglepoints + (k + 2);
+                            t1b = (ringnumber) * numberoftrianglepoints + (k + 2);
                         }
                         else
                         {
-                            t1b = (indexpentagon) * numberoftrianglepoints + (k + 2) % numberoftrianglepoints;
+                            t1b = (ringnumber) * numberoftrianglepoints + (k + 2) % numberoftrianglepoints;
                         }
                         if ((k + 1) % numberoftrianglepoints == 0)
                         {
-                            t2b = (indexpentagon) * numberoftrianglepoints + (k + 1);
+                            t2b = (ringnumber) * numberoftrianglepoints + (k + 1);
                         }
                         else
                         {
-                            t2b = (indexpentagon) * numberoftrianglepoints + (k + 1) % numberoftrianglepoints;
+                            t2b = (ringnumber) * numberoftrianglepoints + (k + 1) % numberoftrianglepoints;
                         }
                         if (k < numberoftrianglepoints - 1)
                         {
-                            t3b = (indexpentagon - 1) * numberoftrianglepoints + (k + 1) % numberoftrianglepoints;
+                            t3b = (ringnumber - 1) * numberoftrianglepoints + (k + 1) % numberoftrianglepoints;
                             t4b = t1b + 1;
                         }
                         else
                         {
-                            t3b = (indexpentagon - 1) * numberoftrianglepoints + (k + 1);
+                            t3b = (ringnumber - 1) * numberoftrianglepoints + (k + 1);
                             t4b = (t1b + 1) % numberoftrianglepoints;
                         }
                         indexpoints.Add(t3b);
